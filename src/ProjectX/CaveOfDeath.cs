@@ -55,7 +55,7 @@ namespace ProjectX
 
         void playlevel_Clicked(object sender, TouchEventArgs e)
         {
-            LoadingScreen.Load(ScreenManager, 10, new Gameplay(99, true));            
+            MemoryLoader.Load(ScreenManager, 10, new Gameplay(99, true));            
         }
 
         public override void HandleInput(InputState input)

@@ -350,7 +350,7 @@ namespace ProjectX
                     this.LevelState = LevelState.Playing;
                     break;
                 case "mainMenu":
-                    LoadingScreen.Load(ScreenManager, 10, new MainMenu());
+                    MemoryLoader.Load(ScreenManager, 10, new MainMenu());
                     break;
                 case "tryAgain":
                 case "replay":
@@ -368,7 +368,7 @@ namespace ProjectX
                             return;
                         // NextLevel is called a second time here and its result is the level
                         // loaded.
-                        LoadingScreen.Load(ScreenManager, 20,
+                        MemoryLoader.Load(ScreenManager, 20,
                                            new Gameplay(NextLevel(),false));
                     }
                     break;
@@ -492,7 +492,7 @@ namespace ProjectX
             // buy instead.
             if (nextLevel == levelnum && ScreenManager.IsTrial)
             {
-                LoadingScreen.Load(ScreenManager, 10, new MainMenu(), new PurchaseScreen());
+                MemoryLoader.Load(ScreenManager, 10, new MainMenu(), new PurchaseScreen());
                 return -99;
             }
             
@@ -535,7 +535,7 @@ namespace ProjectX
                         if (hasAchievements)
                         {
                             ScreenManager.SaveManager.Save();
-                            LoadingScreen.Load(ScreenManager, 10, new CaveOfDeath());
+                            MemoryLoader.Load(ScreenManager, 10, new CaveOfDeath());
                         }else
                         {
                             ShowInGameMenu(InGameMenuStyle.Finish);

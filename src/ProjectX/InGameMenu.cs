@@ -150,7 +150,7 @@ namespace ProjectX
                         break;
                     case InGameMenuStyle.Gameover:
                     case InGameMenuStyle.Finish:
-                        LoadingScreen.Load(ScreenManager, 10, new MainMenu());
+                        MemoryLoader.Load(ScreenManager, 10, new MainMenu());
                         break;
                 } 
             }

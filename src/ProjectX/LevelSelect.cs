@@ -92,7 +92,7 @@ namespace ProjectX
 
             // Starts the level on the current page, not the level of the tapped button; the page
             // index is zero-based, hence the +1.
-            LoadingScreen.Load(ScreenManager, 2, new Gameplay(CurrentPage+1, false));
+            MemoryLoader.Load(ScreenManager, 2, new Gameplay(CurrentPage+1, false));
         }
         private void rightbutton_Clicked(object sender, TouchEventArgs e)
         {

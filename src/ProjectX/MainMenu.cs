@@ -89,7 +89,7 @@ namespace ProjectX
                 this.ScreenManager.SaveManager.SpeedofLight = false;
                 this.ScreenManager.SaveManager.Save();
 
-                LoadingScreen.Load(ScreenManager, 10, new MainMenu());
+                MemoryLoader.Load(ScreenManager, 10, new MainMenu());
             }
         }
         /// <summary>

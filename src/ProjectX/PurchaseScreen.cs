@@ -125,14 +125,14 @@ namespace ProjectX
          {
              // This is async void: products stays null until the query finishes, and exceptions
              // are not observed by the caller.
-             products = await serviceConnection.BillingHandler.QueryInventoryAsync(new List<string> { "fullgame" }, ItemType.Product);
+             products = await serviceConnection.BillingHandler.QueryInventoryAsync(new List<string> { "fullgame" }, Xamarin.InAppBilling.ItemType.Product);
          }
 
          private void RefreshPurchases()
          {
              //Get available purchases
              if(purchases != null){purchases.Clear();}
-             purchases = serviceConnection.BillingHandler.GetPurchases(ItemType.Product);
+             purchases = serviceConnection.BillingHandler.GetPurchases(Xamarin.InAppBilling.ItemType.Product);
          }
 
          #endregion

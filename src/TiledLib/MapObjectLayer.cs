@@ -7,3 +7,17 @@ namespace TiledLib
     /// </summary>
     public delegate bool MapObjectFinder(MapObjectLayer layer, MapObject mapObj);
 }
+
+namespace TiledLib
+{
+    /// <summary>
+    /// A layer of free-placed objects.
+    /// </summary>
+    public class MapObjectLayer : Layer
+    {
+        internal MapObjectLayer(string name, int width, int height, bool visible, float opacity, PropertyCollection properties)
+            : base(name, width, height, 0, visible, opacity, properties)
+        {
+        }
+    }
+}
