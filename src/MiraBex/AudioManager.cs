@@ -67,7 +67,7 @@ namespace MiraBex
 
         /// <summary>
         /// Loads only when nothing is cached or the cached song's Name differs from name. The old
-        /// song is disposed before the new one replaces it.
+        /// song stays with the ContentManager, which hands it out again when it is asked for.
         /// </summary>
         public Song LoadSongInMemory(string name)
         {
@@ -77,7 +77,6 @@ namespace MiraBex
             }
             else if (song.Name != name)
             {
-                song.Dispose();
                 song = null;
                 // Load a music
                 song = content.Load<Song>(prefix + name);

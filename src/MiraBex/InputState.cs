@@ -14,7 +14,7 @@ namespace MiraBex
     {
         const int MouseTouchId = 1;
 
-        public TouchCollection TouchState;
+        public TouchCollection TouchState = new TouchCollection(new TouchLocation[0]);
 
         public KeyboardState CurrentKeyboardState;
         public KeyboardState LastKeyboardState;
