@@ -106,6 +106,23 @@ public class RuleTests
     });
 
     [Fact]
+    public void PurchasePopup_OpensFromBonusInTrialAndClosesOnBillingResults() => Run(() =>
+    {
+        MainMenu menu = new MainMenu();
+        Reset(menu);
+        Tap(menu, "destrcut");
+        Assert.IsType<PurchaseScreen>(Top);
+        Activity.DispatchActivityResult(1001, Android.App.Result.Ok, new Android.Content.Intent());
+        Assert.Same(menu, Top);
+
+        Tap(menu, "fullGame");
+        Xamarin.InAppBilling.BillingHandler.RecordedPurchases.Add(new Xamarin.InAppBilling.Purchase());
+        Screens.RefreshPurchase();
+        Assert.Same(menu, Top);
+        Assert.False(Screens.IsTrial);
+    });
+
+    [Fact]
     public void Achievements_AreNotEarnedWhenHurtSlowOrEnemiesAreLeft() => Run(() =>
     {
         Gameplay level = new Gameplay(99, true);
