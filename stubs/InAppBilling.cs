@@ -17,7 +17,6 @@ namespace Xamarin.InAppBilling
 
     public enum InAppBillingErrorType
     {
-        UserCanceled,
         BillingUnavailable
     }
 
