@@ -95,6 +95,11 @@ namespace Android.App
                 buttons.Add(new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler));
             }
 
+            public void SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                buttons.Add(new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler));
+            }
+
             public void Show()
             {
                 Console.WriteLine("[" + title + "] " + message);

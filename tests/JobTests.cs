@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using MiraBex;
@@ -139,6 +141,19 @@ public class JobTests
         Play(level, 5);
         Assert.True(player.IsOnGround);
 
+        List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        keys.Add(Keys.C);
+        int jumps = 0;
+        for (int i = 0; i < 90; i++)
+        {
+            bool onGround = player.IsOnGround;
+            Play(level, 1);
+            if (onGround && !player.IsOnGround)
+                jumps++;
+        }
+        keys.Remove(Keys.C);
+        Assert.Equal(1, jumps);
+
         float x = player.Position.X;
         Hold(level, PadRight, 60);
         Assert.True(player.Position.X > x + 400);
@@ -155,7 +170,11 @@ public class JobTests
         Gameplay level = StartLevel(1);
         BaseEntity player = level.EntityManager.Player;
         player.Position = new Vector2(825, 380);
+        while (level.LevelState == LevelState.Playing)
+            Play(level, 1);
+        Back(level);
         Play(level, 60);
+        Assert.Same(level, Top);
         Assert.Equal(1, Screens.SaveManager.Killed);
         Assert.NotSame(player, level.EntityManager.Player);
         Assert.Equal(new Vector2(50, 400), level.EntityManager.Player.Position);
@@ -250,6 +269,12 @@ public class JobTests
         first.Save();
         SaveManager later = SaveManager.Load();
         Assert.Equal((4, 7, true), (later.CurrentLevel, later.Killed, later.Untouchable));
+
+        using (var store = System.IO.IsolatedStorage.IsolatedStorageFile.GetUserStoreForApplication())
+        using (var file = store.CreateFile("save.dat"))
+            file.Write(System.Text.Encoding.UTF8.GetBytes("<SaveManager xmlns=\"http://schemas.datacontract.org/2004/07/MiraBex\"><CurrentLev"));
+        Assert.Equal(1, SaveManager.Load().CurrentLevel);
+        Assert.Equal(1, SaveManager.Load().CurrentLevel);
     });
 
     [Fact]
@@ -289,5 +314,13 @@ public class JobTests
         result = null;
         Answer("", () => MessageBoxHelper.Show(null, callback, "text", "caption", MessageBoxButton.YesNo));
         Assert.Null(result);
+
+        foreach (var (answer, expected) in new (string, bool?)[] { ("Yes", true), ("No", false), ("Cancel", null) })
+        {
+            result = null;
+            string shown = Answer(answer + "\n", () => MessageBoxHelper.Show(null, callback, "text", "caption", MessageBoxButton.YesNoCancel));
+            Assert.Contains("Yes / No / Cancel", shown);
+            Assert.Equal(expected, result);
+        }
     });
 }

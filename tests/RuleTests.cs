@@ -257,6 +257,29 @@ public class RuleTests
     });
 
     [Fact]
+    public void Controls_ClickWithinTheirScaledAreaAndKeepTheirScale() => Run(() =>
+    {
+        Reset();
+        Texture2D texture = MemoryContent.Textures["Textures\\Interface\\B_1"];
+        Form form = new Form();
+        control plain = new control(new Vector2(100, 100), texture, Color.White, 1, 1);
+        int clicks = 0;
+        plain.Clicked += (sender, e) => clicks++;
+        form.AddControl("plain", plain);
+        Tap(form, plain);
+        Assert.Equal(1, clicks);
+        plain.Scale = 2;
+        Tap(form, plain);
+        Assert.Equal(2, clicks);
+
+        CheckBox box = new CheckBox(new Vector2(300, 100), texture, texture, Color.White, 1, 0.5f);
+        form.AddControl("box", box);
+        Tap(form, box);
+        Assert.True(box.isChecked());
+        Assert.Equal(0.5f, box.Scale);
+    });
+
+    [Fact]
     public void RectangleExtensions_GiveTheWayOutAndTheBottomCenter()
     {
         Assert.Equal(new Vector2(-2, -10), new Rectangle(0, 0, 10, 10).GetIntersectionDepth(new Rectangle(8, 0, 10, 10)));
@@ -271,6 +294,7 @@ public class RuleTests
         Rectangle box = new Rectangle(10, 10, 20, 20);
         Assert.True(new Circle(new Vector2(5, 20), 6).Intersects(box));
         Assert.True(new Circle(new Vector2(34, 34), 6).Intersects(box));
+        Assert.True(new Circle(new Vector2(20, 20), 6).Intersects(box));
         Assert.False(new Circle(new Vector2(4, 20), 6).Intersects(box));
         Assert.False(new Circle(new Vector2(40, 40), 12).Intersects(box));
     }

@@ -12,12 +12,14 @@ namespace MiraBex{
         private Vector2 originalPosition;
         
         private float pushEffect;
+        private float scale;
         
         private SoundEffect sfx;
 
         public CheckBox(Vector2 newPosition, Texture2D texOff, Texture2D texOn, Color newColor, float newAlpha, float newScale)
             : base(newPosition, texOff, newColor, newAlpha, newScale)
         {
+            this.scale = newScale;
 
             if (!IsPressed && Enabled)
             {
@@ -52,7 +54,7 @@ namespace MiraBex{
         public void checkBoxPressed(object sender, TouchEventArgs e){
 
                 this.Alpha = 1.0f - this.pushEffect * 3;
-                this.Scale = 1.0f - this.pushEffect;
+                this.Scale = this.scale - this.pushEffect;
                 originalPosition = Position;
                 this.Position = this.Position + new Vector2(this.Texture.Width * (pushEffect / 2), this.Texture.Height * (pushEffect / 2));
         }
@@ -61,7 +63,7 @@ namespace MiraBex{
             if (sender == this && IsPressed)
             {
                 this.Alpha = 1.0f;
-                this.Scale = 1.0f;
+                this.Scale = this.scale;
                 this.Position = originalPosition;
             }
         }

@@ -45,22 +45,25 @@ namespace MiraBex
 
 
         /// <summary>
-        /// The current screens are told to exit first; Draw later sees them gone when this screen
-        /// is the only one left.
+        /// The current screens are told to exit once the loading screen is added; Draw later sees
+        /// them gone when this screen is the only one left.
         /// </summary>
         public static void Load(ScreenManager screenManager, int loadingTime, params GameScreen[] screensToLoad)
         {
-            // Tell all the current screens to transition off.
-            foreach (GameScreen screen in screenManager.GetScreens())
-                screen.ExitScreen();
+            GameScreen[] screens = screenManager.GetScreens();
 
             // Create and activate the loading screen.
             try
             {
                 // The constructor already builds the static asset lookups. If construction or
-                // AddScreen throws, the exception is swallowed and no loading screen appears.
+                // AddScreen throws, the exception is swallowed, no loading screen appears and the
+                // current screens stay.
                 MemoryLoader loadingScreen = new MemoryLoader(screenManager, loadingTime, screensToLoad);
                 screenManager.AddScreen(loadingScreen);
+
+                // Tell all the current screens to transition off.
+                foreach (GameScreen screen in screens)
+                    screen.ExitScreen();
             }
             catch (Exception) { }
 

@@ -45,7 +45,11 @@ namespace MiraBex
                     if (savegameFile.Length > 0)
                     {
                         var serializer = new DataContractSerializer(typeof(SaveManager));
-                        saveManager = serializer.ReadObject(savegameFile) as SaveManager;
+                        try
+                        {
+                            saveManager = serializer.ReadObject(savegameFile) as SaveManager;
+                        }
+                        catch (SerializationException) { }
                     }
                 }
             }

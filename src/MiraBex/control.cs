@@ -81,11 +81,13 @@ namespace MiraBex{
             get{ return scale; }
             set{ 
                 scale = value;
+                updateRects();
             }
         }
         public Texture2D Texture{
             get{ return texture; }
             set{ texture = value;
+                updateRects();
             }
         }
         public int TouchId{
@@ -169,7 +171,7 @@ namespace MiraBex{
                 {
                     case TouchLocationState.Released:
                     {
-                        if (Released == null)
+                        if (Released == null && Clicked == null)
                             break;
 
                             if (rect.Contains(new Point((int)location.Position.X, (int)location.Position.Y)))
@@ -183,7 +185,8 @@ namespace MiraBex{
                                 }
                             }
 
-                            onReleased(this, new TouchEventArgs(location.Position, location.Id));
+                            if (touchId == 0 || location.Id == touchId)
+                                onReleased(this, new TouchEventArgs(location.Position, location.Id));
 
                         }
                         else
@@ -204,7 +207,7 @@ namespace MiraBex{
 
                     case TouchLocationState.Pressed:
                     {
-                        if (Pressed == null)
+                        if (Pressed == null && Clicked == null)
                             break;
 
                         if (rect.Contains(new Point((int)location.Position.X, (int)location.Position.Y)))

@@ -23,7 +23,7 @@ namespace ProjectX
             var direction = (Center - v);
             var distanceSquared = direction.LengthSquared();
 
-            return (distanceSquared > 0 && distanceSquared < Radius * Radius);
+            return (distanceSquared < Radius * Radius);
         }
     }
 }

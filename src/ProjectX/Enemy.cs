@@ -286,7 +286,7 @@ namespace ProjectX
 
         public bool TargetDetected()
         {
-            var yDistance = MathHelper.Distance(this.Position.Y, EntityManager.Player.Position.Y);
+            var yDistance = Target == null ? 0 : MathHelper.Distance(this.Position.Y, EntityManager.Player.Position.Y);
             return Target != null && DistanceFromTarget() < distance
                 && yDistance < 5 && !Target.Stealth;
         }

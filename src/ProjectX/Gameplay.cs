@@ -440,8 +440,8 @@ namespace ProjectX
 
         public override void HandleInput(InputState input)
         {
-            // Back pauses on every press, even if a menu is already open.
-            if (input.IsBackButton())
+            // Back pauses only during play, not in the wait after a game over.
+            if (input.IsBackButton() && this.LevelState == LevelState.Playing)
             {
                 ShowInGameMenu(InGameMenuStyle.Pause);
             }
@@ -535,6 +535,7 @@ namespace ProjectX
                         if (hasAchievements)
                         {
                             ScreenManager.SaveManager.Save();
+                            this.LevelState = LevelState.Finished;
                             MemoryLoader.Load(ScreenManager, 10, new CaveOfDeath());
                         }else
                         {

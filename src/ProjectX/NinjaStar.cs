@@ -132,7 +132,7 @@ namespace ProjectX
         {
             // Vertical gap must be under 5 units, so the player has to be almost exactly on the
             // star's row.
-            float b = MathHelper.Distance(Position.Y, EntityManager.Player.Position.Y);
+            float b = Target == null ? 0 : MathHelper.Distance(Position.Y, EntityManager.Player.Position.Y);
             // A stealthed player is never detected.
             if (Target != null && DistanceFromTarget() < distance && b < 5 && !Target.Stealth)
                 return true;

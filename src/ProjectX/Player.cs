@@ -373,8 +373,9 @@ namespace ProjectX
             }
 
             // Remembering the last state stops a held jump button from starting a new jump on
-            // landing.
-            wasJumping = isJumping;
+            // landing. Jump input is read only on the ground, so the state is kept in the air.
+            if (IsOnGround)
+                wasJumping = isJumping;
 
 
             return velocityY;

@@ -97,7 +97,7 @@ namespace ProjectX
                     if (EntityManager.Player.Position.Y < Position.Y)
                     {
                         var y = Position.Y;
-                        Position = new Vector2(Position.X, y--);
+                        Position = new Vector2(Position.X, --y);
                     }
 
                     MoveSpeed = EnemyMaxMoveSpeed;
@@ -259,7 +259,7 @@ namespace ProjectX
 
         public bool TargetDetected()
         {
-            var yDistance = MathHelper.Distance(this.Position.Y, EntityManager.Player.Position.Y);
+            var yDistance = Target == null ? 0 : MathHelper.Distance(this.Position.Y, EntityManager.Player.Position.Y);
             return Target != null && DistanceFromTarget() < distance
                 && yDistance < 5 && !Target.Stealth;
         }

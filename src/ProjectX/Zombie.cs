@@ -307,9 +307,9 @@ namespace ProjectX
 
         public bool TargetDetected()
         {
-            // This dereferences EntityManager.Player without a null check, so it requires a player
-            // to exist.
-            float Dist = MathHelper.Distance(Position.Y,EntityManager.Player.Position.Y);
+            // EntityManager.Player is read only once there is a target, so a level may update
+            // before it has a player.
+            float Dist = Target == null ? 0 : MathHelper.Distance(Position.Y,EntityManager.Player.Position.Y);
 
             // Detection needs Y within 5 units and distance under 300. In effect the zombie only
             // sees the player on the same floor level.

@@ -57,6 +57,12 @@ namespace RetroWarfare.Utils
                     dialog.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), (object sender, DialogClickEventArgs e) => { callback(true); });
                     dialog.SetNegativeButton(MessageBoxButtonText.No.ToString(), (object sender, DialogClickEventArgs e) => { callback(false); });
                     break;
+                case MessageBoxButton.YesNoCancel :
+                    // Cancel is neither answer, so it closes the dialog without calling back.
+                    dialog.SetPositiveButton(MessageBoxButtonText.Yes.ToString(), (object sender, DialogClickEventArgs e) => { callback(true); });
+                    dialog.SetNegativeButton(MessageBoxButtonText.No.ToString(), (object sender, DialogClickEventArgs e) => { callback(false); });
+                    dialog.SetNeutralButton(MessageBoxButtonText.Cancel.ToString(), (object sender, DialogClickEventArgs e) => { });
+                    break;
             }
             dialog.Show();
         }
