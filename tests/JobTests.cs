@@ -208,6 +208,7 @@ public class JobTests
         Back(level);
         Tap(Top, "mainMenu");
         StepUntil<MainMenu>();
+        Assert.Equal(MediaState.Playing, MediaPlayer.State);
     });
 
     [Fact]
