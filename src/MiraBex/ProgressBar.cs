@@ -121,11 +121,11 @@ namespace MiraBex{
             
                 if(smoothAccel){
                         if(progressPositionSmooth < progress){
-                            progressPositionSmooth += Math.Abs(progress - progressPositionSmooth)/(float)smoothAccelSteps;
+                            progressPositionSmooth += Math.Abs(progress - progressPositionSmooth)/smoothAccelSteps;
                         }
                             
                         if(progressPositionSmooth > progress){
-                            progressPositionSmooth -= Math.Abs(progress - progressPositionSmooth)/(float)smoothAccelSteps;
+                            progressPositionSmooth -= Math.Abs(progress - progressPositionSmooth)/smoothAccelSteps;
                         }
                 }
                     else{
@@ -148,10 +148,10 @@ namespace MiraBex{
             
             if (maxValue > 0){
                 if (horizontal){
-                    rect.Width = (int)(rect.Width * (float)progressPosition / (float)maxValue);
+                    rect.Width = (int)(rect.Width * progressPosition / maxValue);
                  }
                 else{
-                    rect.Height = (int)(rect.Height * (float)progressPosition / (float)maxValue);
+                    rect.Height = (int)(rect.Height * progressPosition / maxValue);
                 }
             }
             

@@ -22,8 +22,8 @@ namespace MiraBex{
             position = new Vector2(newPosition.X, newPosition.Y);
             texture = newTexture;
             alpha = newAlpha;
-            originalColor = new Color((int)newColor.R, (int)newColor.G, (int)newColor.B);
-            color = new Color((int)newColor.R, (int)newColor.G, (int)newColor.B) * alpha;
+            originalColor = new Color(newColor.R, newColor.G, newColor.B);
+            color = new Color(newColor.R, newColor.G, newColor.B) * alpha;
             scale = newScale;
             updateRects();
         }
@@ -47,7 +47,7 @@ namespace MiraBex{
             set
             {
                 alpha = value;
-                color = new Color((int)originalColor.R, (int)originalColor.G, (int)originalColor.B) * value;
+                color = new Color(originalColor.R, originalColor.G, originalColor.B) * value;
             }
         }
         public bool Unlocked{
@@ -120,7 +120,7 @@ namespace MiraBex{
 
             if (Clicked != null)
             {
-                Clicked(sender, new TouchEventArgs(e.Position, (int)e.touchId));
+                Clicked(sender, new TouchEventArgs(e.Position, e.touchId));
             }
 
             isPressed = true;
@@ -131,7 +131,7 @@ namespace MiraBex{
 
             if (Moved != null)
             {
-                Moved(sender, new TouchEventArgs(e.Position, (int)e.touchId));
+                Moved(sender, new TouchEventArgs(e.Position, e.touchId));
             }
 
         }
@@ -140,7 +140,7 @@ namespace MiraBex{
 
             if (Pressed != null)
             {
-                Pressed(sender, new TouchEventArgs(e.Position, (int)e.touchId));
+                Pressed(sender, new TouchEventArgs(e.Position, e.touchId));
             }
 
             TouchId = e.touchId;
@@ -153,7 +153,7 @@ namespace MiraBex{
 
             if (Released != null)
             {
-                Released(sender, new TouchEventArgs(e.Position, (int)e.touchId));
+                Released(sender, new TouchEventArgs(e.Position, e.touchId));
             }
 
             TouchId = 0;

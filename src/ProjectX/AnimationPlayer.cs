@@ -23,7 +23,7 @@ namespace ProjectX
         /// </summary>
         public Vector2 Origin
         {
-            get { return new Vector2((float)(Animation.FrameWidth / 2f), (float)Animation.FrameHeight); }
+            get { return new Vector2(Animation.FrameWidth / 2f, Animation.FrameHeight); }
         }
 
         public void PlayAnimation(Animation animation)

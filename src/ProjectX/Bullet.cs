@@ -99,9 +99,9 @@ namespace ProjectX
             float i = Position.X + ((BoundingRectangle.Width / 2) * (int)Direction);
             // The direction is subtracted here and added back in the lookup, so the tile tested is
             // the one containing the probe point.
-            int tileX = (int)Math.Floor((float)i / EntityManager.Level.Map.TileWidth) - (int)Direction;
+            int tileX = (int)Math.Floor(i / EntityManager.Level.Map.TileWidth) - (int)Direction;
 
-            int tileY = (int)Math.Floor((float)Position.Y / EntityManager.Level.Map.TileHeight);
+            int tileY = (int)Math.Floor(Position.Y / EntityManager.Level.Map.TileHeight);
 
             if (EntityManager.Level.Map.GetCollision(tileX + (int)Direction, tileY) == TiledLib.TileCollision.Impassable)
             {

@@ -40,7 +40,7 @@ namespace ProjectX
             playlevel = new Button(new Vector2(360, 130), playButton, playButton, Color.White, 1.0f, 1f);
             playlevel.Clicked += playlevel_Clicked;
             // The control is registered before the base load; the save flags are read after it.
-            Controls.Add("playlevel", (control)playlevel);
+            Controls.Add("playlevel", playlevel);
              
             base.LoadContent();
 

@@ -212,7 +212,7 @@ namespace ProjectX
             else
             {
                 foreach (ParticleNew p in explosionParticle.particles)
-                    spriteBatch.Draw(particle, new Rectangle((int)p.startingPos.X, (int)p.startingPos.Y, (int)p.size, (int)p.size), p.color);
+                    spriteBatch.Draw(particle, new Rectangle((int)p.startingPos.X, (int)p.startingPos.Y, p.size, p.size), p.color);
             }
         }
 

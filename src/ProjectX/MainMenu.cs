@@ -73,7 +73,7 @@ namespace ProjectX
 
         private void deleteSave_Clicked(object sender, TouchEventArgs e)
         {
-            MessageBoxHelper.Show((Android.Content.Context)this.ScreenManager.Activity, SaveMessageBoxResponse, "Delete saved game progress ?", "Delete save", MessageBoxButton.YesNo);
+            MessageBoxHelper.Show(this.ScreenManager.Activity, SaveMessageBoxResponse, "Delete saved game progress ?", "Delete save", MessageBoxButton.YesNo);
         }
         /// <summary>
         /// On Yes, clears progress and the three achievement flags, saves, then reloads the menu so
@@ -172,7 +172,7 @@ namespace ProjectX
         {
             if (input.IsBackButton())
             {
-                MessageBoxHelper.Show((Android.Content.Context)ScreenManager.Activity, Answer, "Are you sure you want to quit the game ?", "Are you sure", MessageBoxButton.YesNo);
+                MessageBoxHelper.Show(ScreenManager.Activity, Answer, "Are you sure you want to quit the game ?", "Are you sure", MessageBoxButton.YesNo);
             }
             base.HandleInput(input);
         }

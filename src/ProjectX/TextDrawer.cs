@@ -83,7 +83,7 @@ namespace ProjectX
                     Vector2 size = font.MeasureString(lines[i]);
                     printdata[i] = new TextToDraw();
                     // The line's right edge lands on dest.Right.
-                    printdata[i].x = (int)dest.Right - (int)size.X;
+                    printdata[i].x = dest.Right - (int)size.X;
                     printdata[i].y = dest.Y + i * font.LineSpacing;
                     printdata[i].text = lines[i];
                     printdata[i].color = color;
