@@ -161,10 +161,10 @@ namespace ProjectX
             else
             {
             // The enemy stops at a wall one row above its feet, or at spikes, no tile or Brakes at
-            // foot level ahead. The check for 0 keeps it from walking off ledges.
+            // foot level ahead. The check for Passable keeps it from walking off ledges.
             if (EntityManager.Level.Map.GetCollision(tileX + (int) Direction, tileY - 1) == TiledLib.TileCollision.Impassable ||
                 EntityManager.Level.Map.GetCollision(tileX + (int) Direction, tileY) == TiledLib.TileCollision.Spikes ||
-                EntityManager.Level.Map.GetCollision(tileX + (int)Direction, tileY) == 0 ||
+                EntityManager.Level.Map.GetCollision(tileX + (int)Direction, tileY) == TiledLib.TileCollision.Passable ||
                 EntityManager.Level.Map.GetCollision(tileX + (int)Direction, tileY) == TiledLib.TileCollision.Brakes)
             {
                 // Initiate waiting.
