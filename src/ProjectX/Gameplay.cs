@@ -148,31 +148,31 @@ namespace ProjectX
             // Picks a track by level range; a number outside every range starts no new track.
             if (levelnum <= 3)
             {
-                ScreenManager.AudioManager.LoadAndPlay(01.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("1");
             }
             else if (levelnum > 3 && levelnum <= 5)
             {
-                ScreenManager.AudioManager.LoadAndPlay(02.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("2");
             }
             else if (levelnum > 5&& levelnum <= 7)
             {
-                ScreenManager.AudioManager.LoadAndPlay(03.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("3");
             }
             else if (levelnum > 7 && levelnum <= 9)
             {
-                ScreenManager.AudioManager.LoadAndPlay(04.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("4");
             }
             else if (levelnum > 9 && levelnum <= 15)
             {
-                ScreenManager.AudioManager.LoadAndPlay(05.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("5");
             }
             else if (levelnum > 15 && levelnum <= 17)
             {
-                ScreenManager.AudioManager.LoadAndPlay(01.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("1");
             } 
             else if(levelnum==99)
             {
-                ScreenManager.AudioManager.LoadAndPlay(04.ToString());
+                ScreenManager.AudioManager.LoadAndPlay("4");
             }
 
             base.LoadContent();
