@@ -77,8 +77,6 @@ namespace MiraBex
             }
             else if (song.Name != name)
             {
-                song = null;
-                // Load a music
                 song = content.Load<Song>(prefix + name);
             }
 

@@ -251,7 +251,6 @@ namespace MiraBex
 			}
 			screens.Remove(screen);
 			screensToUpdate.Remove(screen);
-			screen = null;
 		}
 		/// <summary>
 		/// Get a screen in array

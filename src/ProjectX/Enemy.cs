@@ -200,10 +200,6 @@ namespace ProjectX
                 else if (IsAlive)
                     AnimationManager.PlayAnimation("run");
 
-                // These values are not used in drawing.
-                var plPosY = EntityManager.Player.Position.Y;
-                float len = MathHelper.Distance(this.Position.Y, plPosY);
-
                 // Sprites face left by default and are flipped when facing right.
                 SpriteEffects flipd = (int)Direction > 0 ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
 

@@ -96,8 +96,6 @@ namespace ProjectX
             entitycount[thisEntity.Type]--;
             thisEntity.UnloadContent();
             entityList.Remove(thisEntity);
-            // This clears only the local parameter. Any other references to the entity remain.
-            thisEntity = null;
         }
 
         public IEnumerable<BaseEntity> GetNearEntityByType(EntityType type, BaseEntity source)

@@ -54,7 +54,6 @@ namespace ProjectX
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Viewport viewport = ScreenManager.Viewport;
 
             // TransitionAlpha tints the texture from black to full color, which gives the fade.
             byte fade = TransitionAlpha;

@@ -210,7 +210,6 @@ namespace ProjectX
             {
                 ScreenManager.SpriteBatch.DrawString(font,lstLevels[i].TouchId.ToString(),new Vector2(lstLevels[i].Position.X,lstLevels[i].Position.Y-20),Color.White);
             }
-            int index = PageReference[CurrentPage];
 
             ScreenManager.SpriteBatch.DrawString(font,Animating.ToString(),new Vector2(20,50),Color.White);
             ScreenManager.SpriteBatch.DrawString(font, CurrentPage.ToString(), new Vector2(20, 20), Color.White);

@@ -105,7 +105,6 @@ namespace ProjectX
             Type = EntityType.Player;
             Direction = FaceDirection.Right;
             Flip = SpriteEffects.FlipHorizontally;
-            Type = EntityType.Player;
             Stealth = false;
         }
 
@@ -248,9 +247,7 @@ namespace ProjectX
             // level reports the player off screen, even while alive.
             if (!IsAlive && explosionParticle.particles.Count <= 0 || EntityManager.Level.OutOfScreen())
             {
-                {
-                    EntityManager.Level.ShowInGameMenu(InGameMenuStyle.Gameover);
-                }
+                EntityManager.Level.ShowInGameMenu(InGameMenuStyle.Gameover);
             }
 
             ApplyPhysics(gameTime);
@@ -399,16 +396,13 @@ namespace ProjectX
             foreach (Hover t in EntityManager.GetEntityByType(EntityType.MoveableTile))
             {
                 t.PlayerIsOn = false;
-                Rectangle other = BoundingRectangle;
                 // The player counts as standing on a moving tile only when his bottom is exactly 4
                 // units below its top and he overlaps it horizontally by at least half his width.
-                if (other.Bottom == t.BoundingRectangle.Top + 4)
+                if (BoundingRectangle.Bottom == t.BoundingRectangle.Top + 4)
                 {
-                    Rectangle textl = BoundingRectangle;
-                    if (textl.Left >= t.BoundingRectangle.Left - BoundingRectangle.Width / 2)
+                    if (BoundingRectangle.Left >= t.BoundingRectangle.Left - BoundingRectangle.Width / 2)
                     {
-                        Rectangle textr = BoundingRectangle;
-                        if (textr.Right <= t.BoundingRectangle.Right + BoundingRectangle.Width / 2)
+                        if (BoundingRectangle.Right <= t.BoundingRectangle.Right + BoundingRectangle.Width / 2)
                         {
                             // Stepping on an inactive moving tile activates it.
                             if (!t.Active)
@@ -517,16 +511,6 @@ namespace ProjectX
                     Flip = SpriteEffects.None;
                 }
 
-                Color color;
-
-                if (!IsAlive)
-                    color = Color.WhiteSmoke;
-                else
-                    color = Color.White;
-
-                // Unused colour value; the draw below uses newColor2.
-                Color newColor = new Color(new Vector4(1, 1, 1, alpha));
-
                 float stealthValue;
                 // While stealthed the alpha is 0, so the player is drawn fully transparent.
                 if (Stealth)
@@ -536,8 +520,8 @@ namespace ProjectX
 
                 // The float Color constructor expects 0..1 components, so 255 saturates to full
                 // white and any stealthValue above 1 is fully opaque.
-                Color newColor2 = new Color(255f, 255f, 255f, stealthValue);
-                AnimationManager.Draw(gameTime, spriteBatch, Position, Flip, newColor2, EntityManager.LayerDepth);
+                Color color = new Color(255f, 255f, 255f, stealthValue);
+                AnimationManager.Draw(gameTime, spriteBatch, Position, Flip, color, EntityManager.LayerDepth);
             }
             else
             {

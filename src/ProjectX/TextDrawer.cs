@@ -96,7 +96,6 @@ namespace ProjectX
             {
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    Vector2 size = font.MeasureString(lines[i]);
                     // The block is lines × LineSpacing tall and centered in dest. For example, Y
                     // 0, Height 100, 3 lines at spacing 20 give 50-30 = 20 for the first line,
                     // then 40 and 60.
@@ -107,7 +106,6 @@ namespace ProjectX
             {
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    Vector2 size = font.MeasureString(lines[i]);
                     // The last line ends at dest.Bottom. For example, Bottom 100, 3 lines at
                     // spacing 20 give y 40, 60 and 80.
                     printdata[i].y = dest.Bottom - (lines.Length - i) * font.LineSpacing;
