@@ -172,11 +172,11 @@ public class RuleTests
         Play(level, 40);
         player.Hit(null, 1);
         Assert.Equal(2, player.Health);
-        Assert.True(player.IsRevving);
+        Assert.True(player.IsReviving);
         player.Hit(null, 1);
         Assert.Equal(2, player.Health);
         Play(level, 37);
-        Assert.False(player.IsRevving);
+        Assert.False(player.IsReviving);
         player.Hit(null, 2);
         Assert.False(player.IsAlive);
     });

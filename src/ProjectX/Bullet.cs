@@ -96,10 +96,10 @@ namespace ProjectX
         {
             // Probes half a bullet width ahead in the travel direction; Direction is cast to int,
             // assumed to give the sign.
-            float i = Position.X + ((BoundingRectangle.Width / 2) * (int)Direction);
+            float posX = Position.X + ((BoundingRectangle.Width / 2) * (int)Direction);
             // The direction is subtracted here and added back in the lookup, so the tile tested is
             // the one containing the probe point.
-            int tileX = (int)Math.Floor(i / EntityManager.Level.Map.TileWidth) - (int)Direction;
+            int tileX = (int)Math.Floor(posX / EntityManager.Level.Map.TileWidth) - (int)Direction;
 
             int tileY = (int)Math.Floor(Position.Y / EntityManager.Level.Map.TileHeight);
 
@@ -142,19 +142,19 @@ namespace ProjectX
             // The muzzle spark is drawn only on the first Draw call after the bullet is created.
             if (Spark)
             {
-                Vector2 temp = Position;
-                temp.Y -= 13;
+                Vector2 sparkPosition = Position;
+                sparkPosition.Y -= 13;
                 if (Direction == FaceDirection.Left)
                 {
                     // Left facing sparks are shifted 35 units back and mirrored so they appear at
                     // the muzzle.
-                    temp.X -= 35;
-                    spriteBatch.Draw(sparkTexture, temp, null, Color.White, 0, new Vector2(0, 0), 1.0f, SpriteEffects.FlipHorizontally, 0);
+                    sparkPosition.X -= 35;
+                    spriteBatch.Draw(sparkTexture, sparkPosition, null, Color.White, 0, new Vector2(0, 0), 1.0f, SpriteEffects.FlipHorizontally, 0);
                 }
                 else
                 {
-                   temp.X -= 5;
-                   spriteBatch.Draw(sparkTexture, temp, Color.White); 
+                   sparkPosition.X -= 5;
+                   spriteBatch.Draw(sparkTexture, sparkPosition, Color.White); 
                 }
                 Spark = false;
             }

@@ -201,14 +201,14 @@ namespace ProjectX
                     AnimationManager.PlayAnimation("run");
 
                 // Sprites face left by default and are flipped when facing right.
-                SpriteEffects flipd = (int)Direction > 0 ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
+                SpriteEffects flip = (int)Direction > 0 ? SpriteEffects.FlipHorizontally : SpriteEffects.None;
 
-                AnimationManager.Draw(gameTime, spriteBatch, Position, flipd, Color.White, EntityManager.LayerDepth);
+                AnimationManager.Draw(gameTime, spriteBatch, Position, flip, Color.White, EntityManager.LayerDepth);
             }
             else
             {
                 foreach (ParticleNew p in explosionParticle.particles)
-                    spriteBatch.Draw(particle, new Rectangle((int)p.startingPos.X, (int)p.startingPos.Y, p.size, p.size), p.color);
+                    spriteBatch.Draw(particle, new Rectangle((int)p.position.X, (int)p.position.Y, p.size, p.size), p.color);
             }
         }
 

@@ -64,7 +64,7 @@ namespace ProjectX
         /// <summary>
         /// Toggled by the player on each collision so one overlap does not damage on every update.
         /// </summary>
-        public bool AlReadyHit { get; set; }
+        public bool AlreadyHit { get; set; }
 
         public void Hit(ICollidable target, int damage)
         {

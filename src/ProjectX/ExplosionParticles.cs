@@ -77,7 +77,7 @@ namespace ProjectX
                 if (sizeTimer > sizeTimerInterval)                
                         particle.size++;
                 
-                particle.startingPos += particle.velocity;
+                particle.position += particle.velocity;
                 particle.activeTime += gameTime.ElapsedGameTime.Milliseconds;
                 // The threshold is drawn anew every update from [minSpread, spread). Random.Next
                 // throws if minSpread is greater than spread.
@@ -98,7 +98,7 @@ namespace ProjectX
 
     public class ParticleNew
     {
-        public Vector2 startingPos;
+        public Vector2 position;
 
         public Vector2 velocity;
         public int size = 3;
@@ -109,7 +109,7 @@ namespace ProjectX
         public ParticleNew(Vector2 pos, Vector2 velocity, Color color)
         {
             this.color = color;
-            startingPos = pos;
+            position = pos;
             this.velocity = velocity;
 
         }

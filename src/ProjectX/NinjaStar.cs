@@ -82,11 +82,11 @@ namespace ProjectX
 
         public void Collided(ICollidable target)
         {
-            var temp = target as BaseEntity;
+            var entity = target as BaseEntity;
             // Non-entity colliders are ignored since the switch needs the entity type.
-            if (target == null || temp == null) return;
+            if (target == null || entity == null) return;
 
-            EntityType type = temp.Type;
+            EntityType type = entity.Type;
             switch (type)
             {
                 case EntityType.Player:
@@ -132,9 +132,9 @@ namespace ProjectX
         {
             // Vertical gap must be under 5 units, so the player has to be almost exactly on the
             // star's row.
-            float b = Target == null ? 0 : MathHelper.Distance(Position.Y, EntityManager.Player.Position.Y);
+            float yDistance = Target == null ? 0 : MathHelper.Distance(Position.Y, EntityManager.Player.Position.Y);
             // A stealthed player is never detected.
-            if (Target != null && DistanceFromTarget() < distance && b < 5 && !Target.Stealth)
+            if (Target != null && DistanceFromTarget() < distance && yDistance < 5 && !Target.Stealth)
                 return true;
             return false;
         }

@@ -67,7 +67,7 @@ namespace ProjectX
         int shotDelay = 350;
 
 
-        public bool IsRevving
+        public bool IsReviving
         {
             get
             {
@@ -528,7 +528,7 @@ namespace ProjectX
 
                 foreach (ParticleNew particle in explosionParticle.particles)
                 {
-                    spriteBatch.Draw(this.particle, new Rectangle((int)particle.startingPos.X, (int)particle.startingPos.Y, particle.size, particle.size), particle.color);
+                    spriteBatch.Draw(this.particle, new Rectangle((int)particle.position.X, (int)particle.position.Y, particle.size, particle.size), particle.color);
                 }
             }
         }
@@ -593,20 +593,20 @@ namespace ProjectX
 
         public void Collided(ICollidable target)
         {
-            BaseEntity temp = target as BaseEntity;
-            if (target == null || temp == null) return;
+            BaseEntity entity = target as BaseEntity;
+            if (target == null || entity == null) return;
 
-            EntityType type = temp.Type;
+            EntityType type = entity.Type;
             switch (type)
             {
                 case EntityType.Bullet:
 
-                    Bullet bul = (Bullet)temp;
+                    Bullet bul = (Bullet)entity;
                     // The player's own bullets pass through him.
                     if (bul.Owner != this)
                     {
                         Hit(target, 1);
-                        temp.Delete();
+                        entity.Delete();
                     }
                     break;
 
@@ -619,16 +619,16 @@ namespace ProjectX
                     break;
 
                 case EntityType.Explosion:
-                    Explosion exp = (Explosion)temp;
+                    Explosion exp = (Explosion)entity;
                     // The hit flag alternates on every collision call, so a lasting overlap deals
                     // damage on every other call.
-                    if (!exp.AlReadyHit)
+                    if (!exp.AlreadyHit)
                     {
                         Hit(target, 1);
-                        exp.AlReadyHit = true;
+                        exp.AlreadyHit = true;
                     }
                     else
-                        exp.AlReadyHit = false;
+                        exp.AlreadyHit = false;
                     break;
 
                 case EntityType.Item:

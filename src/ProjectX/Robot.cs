@@ -183,7 +183,7 @@ namespace ProjectX
             else
             {
                 foreach (ParticleNew p in explosionParticle.particles)
-                    spriteBatch.Draw(particle, new Rectangle((int)p.startingPos.X, (int)p.startingPos.Y, p.size, p.size), p.color);
+                    spriteBatch.Draw(particle, new Rectangle((int)p.position.X, (int)p.position.Y, p.size, p.size), p.color);
             }
         }
 
